@@ -16,6 +16,338 @@ namespace AUDIOEDITORLib
 	public class AudioEditorClass : _DAudioEditor, AudioEditor, _DAudioEditorEvents_Event
 	{
 		/// <summary>
+		/// Properties are runtime-implemented like the methods: get and put go to the control by the
+		/// same DispId.
+		/// </summary>
+		[DispId(1)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint clrWavForm
+		{
+			[DispId(1)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(1)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(2)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint clrDivider
+		{
+			[DispId(2)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(2)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(3)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint clrHScrollBar
+		{
+			[DispId(3)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(3)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(4)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint clrScaleLine
+		{
+			[DispId(4)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(4)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(5)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint clrScale
+		{
+			[DispId(5)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(5)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(6)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint bkclrScale
+		{
+			[DispId(6)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(6)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(7)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint bkclrPanel
+		{
+			[DispId(7)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(7)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(8)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint bkclrDrawWav
+		{
+			[DispId(8)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(8)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(9)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint bkclrHScroll
+		{
+			[DispId(9)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(9)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(50)]
+		public virtual extern int Volume
+		{
+			[DispId(50)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(50)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(51)]
+		public virtual extern int RecVolume
+		{
+			[DispId(51)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(51)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(52)]
+		public virtual extern int nSamplesPerSec
+		{
+			[DispId(52)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(52)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(53)]
+		public virtual extern int RecSamplesPerSec
+		{
+			[DispId(53)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(53)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(55)]
+		public virtual extern float AudioLength
+		{
+			[DispId(55)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(55)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(58)]
+		public virtual extern int SampleWidth
+		{
+			[DispId(58)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(58)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(59)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint clrSelectWavForm
+		{
+			[DispId(59)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(59)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(60)]
+		public virtual extern int IsRepeatPlay
+		{
+			[DispId(60)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(60)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(61)]
+		public virtual extern int IsHideVScaleBar
+		{
+			[DispId(61)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(61)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(62)]
+		public virtual extern int IsHideHScaleBar
+		{
+			[DispId(62)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(62)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(63)]
+		public virtual extern float CurrentPosition
+		{
+			[DispId(63)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(63)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(67)]
+		public virtual extern float CurAudioEnergy
+		{
+			[DispId(67)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(67)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(68)]
+		public virtual extern int CurrentStatus
+		{
+			[DispId(68)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(68)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(69)]
+		public virtual extern int IsHideMouse
+		{
+			[DispId(69)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(69)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(82)]
+		[ComAliasName("stdole.OLE_COLOR")]
+		public virtual extern uint clrSelectBkg
+		{
+			[DispId(82)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(82)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(85)]
+		public virtual extern int IsDrawWav
+		{
+			[DispId(85)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(85)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(86)]
+		public virtual extern int BitRate
+		{
+			[DispId(86)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[DispId(86)]
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		/// <summary>
+		/// Events of _DAudioEditorEvents_Event; the runtime routes them through the event provider.
+		/// </summary>
+		public virtual extern event _DAudioEditorEvents_EndPlayEventHandler EndPlay;
+
+		public virtual extern event _DAudioEditorEvents_ChangeSelPosEventHandler ChangeSelPos;
+
+		public virtual extern event _DAudioEditorEvents_ChangeShowPosEventHandler ChangeShowPos;
+
+		public virtual extern event _DAudioEditorEvents_MouseDownEventHandler MouseDown;
+
+		public virtual extern event _DAudioEditorEvents_MouseMoveEventHandler MouseMove;
+
+		public virtual extern event _DAudioEditorEvents_MouseUpEventHandler MouseUp;
+
+		public virtual extern event _DAudioEditorEvents_KeyDownEventHandler KeyDown;
+
+		public virtual extern event _DAudioEditorEvents_KeyPressEventHandler KeyPress;
+
+		public virtual extern event _DAudioEditorEvents_KeyUpEventHandler KeyUp;
+
+		public virtual extern event _DAudioEditorEvents_MessageEventHandler Message;
+
+		public virtual extern event _DAudioEditorEvents_ProgressIndicatorEventHandler ProgressIndicator;
+
+		public virtual extern event _DAudioEditorEvents_ValidShowRangeEventHandler ValidShowRange;
+
+		public virtual extern event _DAudioEditorEvents_NewDataComingEventHandler NewDataComing;
+
+		public virtual extern event _DAudioEditorEvents_IsPCMEventHandler IsPCM;
+
+		/// <summary>
 		/// PreserveSig means failures come back as the int result instead of an exception; every
 		/// int-returning member here needs its result checked by the caller.
 		/// </summary>

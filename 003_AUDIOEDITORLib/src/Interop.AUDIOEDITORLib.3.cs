@@ -13,6 +13,73 @@ namespace AUDIOEDITORLib
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface _DAudioEditor
     {
+        /// <summary>
+        /// Properties go through IDispatch property get and put by the same DispIds; the colours
+        /// are OLE colour values (OLE_COLOR) carried as uint.
+        /// </summary>
+        [DispId(1)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint clrWavForm { get; set; }
+        [DispId(2)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint clrDivider { get; set; }
+        [DispId(3)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint clrHScrollBar { get; set; }
+        [DispId(4)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint clrScaleLine { get; set; }
+        [DispId(5)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint clrScale { get; set; }
+        [DispId(6)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint bkclrScale { get; set; }
+        [DispId(7)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint bkclrPanel { get; set; }
+        [DispId(8)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint bkclrDrawWav { get; set; }
+        [DispId(9)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint bkclrHScroll { get; set; }
+        [DispId(50)]
+        int Volume { get; set; }
+        [DispId(51)]
+        int RecVolume { get; set; }
+        [DispId(52)]
+        int nSamplesPerSec { get; set; }
+        [DispId(53)]
+        int RecSamplesPerSec { get; set; }
+        [DispId(55)]
+        float AudioLength { get; set; }
+        [DispId(58)]
+        int SampleWidth { get; set; }
+        [DispId(59)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint clrSelectWavForm { get; set; }
+        [DispId(60)]
+        int IsRepeatPlay { get; set; }
+        [DispId(61)]
+        int IsHideVScaleBar { get; set; }
+        [DispId(62)]
+        int IsHideHScaleBar { get; set; }
+        [DispId(63)]
+        float CurrentPosition { get; set; }
+        [DispId(67)]
+        float CurAudioEnergy { get; set; }
+        [DispId(68)]
+        int CurrentStatus { get; set; }
+        [DispId(69)]
+        int IsHideMouse { get; set; }
+        [DispId(82)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint clrSelectBkg { get; set; }
+        [DispId(85)]
+        int IsDrawWav { get; set; }
+        [DispId(86)]
+        int BitRate { get; set; }
         [DispId(10)]
         int OpenFile([MarshalAs(UnmanagedType.BStr)] string szWavFileName);
         [DispId(11)]
@@ -243,4 +310,39 @@ namespace AUDIOEDITORLib
     public delegate void _DAudioEditorEvents_ProgressIndicatorEventHandler(int lPos, int lStep, int lTotal);
     [ComVisible(false)]
     public delegate void _DAudioEditorEvents_ValidShowRangeEventHandler(float fStartPer, float fEndPer);
+
+    /// <summary>
+    /// Coclass interface: code names AudioEditor, and COM creates AudioEditorClass behind it.
+    /// </summary>
+    [ComImport]
+    [Guid("4FEA5674-AE5B-4DC8-867A-0ADFF20B3216")]
+    [CoClass(typeof(AudioEditorClass))]
+    public interface AudioEditor : _DAudioEditor, _DAudioEditorEvents_Event
+    {
+    }
+
+    /// <summary>
+    /// Managed view of _DAudioEditorEvents: adding a handler to one of these events goes through
+    /// _DAudioEditorEvents_EventProvider, which advises a sink on the control's connection point.
+    /// </summary>
+    [ComEventInterface(typeof(_DAudioEditorEvents), typeof(_DAudioEditorEvents_EventProvider))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    [ComVisible(false)]
+    public interface _DAudioEditorEvents_Event
+    {
+        event _DAudioEditorEvents_EndPlayEventHandler EndPlay;
+        event _DAudioEditorEvents_ChangeSelPosEventHandler ChangeSelPos;
+        event _DAudioEditorEvents_ChangeShowPosEventHandler ChangeShowPos;
+        event _DAudioEditorEvents_MouseDownEventHandler MouseDown;
+        event _DAudioEditorEvents_MouseMoveEventHandler MouseMove;
+        event _DAudioEditorEvents_MouseUpEventHandler MouseUp;
+        event _DAudioEditorEvents_KeyDownEventHandler KeyDown;
+        event _DAudioEditorEvents_KeyPressEventHandler KeyPress;
+        event _DAudioEditorEvents_KeyUpEventHandler KeyUp;
+        event _DAudioEditorEvents_MessageEventHandler Message;
+        event _DAudioEditorEvents_ProgressIndicatorEventHandler ProgressIndicator;
+        event _DAudioEditorEvents_ValidShowRangeEventHandler ValidShowRange;
+        event _DAudioEditorEvents_NewDataComingEventHandler NewDataComing;
+        event _DAudioEditorEvents_IsPCMEventHandler IsPCM;
+    }
 }

@@ -1,0 +1,9 @@
+#!/bin/bash
+# Builds every part, the native stand-ins and the tests, then runs all tests under Mono and Xvfb.
+set -e
+cd "$(dirname "$0")"
+dotnet build AudioSpeechKing.sln -c Release
+PKGS=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+RUNNER="$PKGS/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+export MONO_IOMAP=all
+xvfb-run -a mono "$RUNNER" tests/bin/Release/net48/Tests.dll -noshadow "$@"
