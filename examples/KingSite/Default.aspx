@@ -1,0 +1,51 @@
+<%@ Page Language="C#" ContentType="text/html" ResponseEncoding="utf-8" %>
+<script runat="server">
+    // 示例页：King.GlobalOper、King.Page 和 King.HtmlCreate 的用法
+    string sessionValue;
+    string pager;
+    string filePath;
+
+    void Page_Load(object sender, EventArgs e)
+    {
+        // ?value=xxx 存入全局变量，?clear=1 清空
+        if (Request["value"] != null)
+            King.GlobalOper.setGlobalPara("example", Request["value"]);
+        if (Request["clear"] != null)
+            King.GlobalOper.clearGlobalParas();
+        try
+        {
+            sessionValue = King.GlobalOper.getGlobalPara("example");
+        }
+        catch (NullReferenceException)
+        {
+            sessionValue = "(未设置)";
+        }
+
+        // ?total=记录数&pageid=当前页
+        King.Page page = new King.Page();
+        page.totalRecords = int.Parse(Request["total"] ?? "95");
+        pager = page.getPagedString();
+
+        King.HtmlCreate html = new King.HtmlCreate();
+        html.strBt = "示例标题";
+        html.strBj = "编辑甲";
+        html.strFzbj = "编辑乙";
+        html.wzWz = "首页";
+        html.strTableKey = "A1";
+        html.strZz = "作者丙";
+        html.strLy = Request["ly"] ?? "";
+        html.strFbr = "发布人丁";
+        html.strFbsj = "2026-12-13";
+        html.strContent = "正文内容";
+        html.strPl = "推荐";
+        filePath = html.WriteFile(System.IO.File.ReadAllText(Server.MapPath("~/template.htm")), "news", "1");
+    }
+</script>
+<html>
+<head><title>King 示例</title></head>
+<body>
+<p>全局变量：<span id="session"><%= Server.HtmlEncode(sessionValue) %></span></p>
+<p>生成的文件：<span id="file"><%= Server.HtmlEncode(filePath) %></span></p>
+<%= pager %>
+</body>
+</html>
