@@ -469,6 +469,10 @@ namespace iFlyDotNet
             string rs = "";
             try
             {
+                // 与iatStart一样，先用sess_param开启本次识别会话
+                sess_id = iFlyTTS.Ptr2Str(ASRDll.QISRSessionBegin(string.Empty, sess_param, ref errorCode));
+                if (errorCode != (int)ErrorCode.MSP_SUCCESS)
+                    throw new Exception("QISRSessionBegin失败，错误代码:" + ((ErrorCode)errorCode).ToString("G"));
                 if (!File.Exists(inFile))
                     throw new Exception("文件" + inFile + "不存在！");
                 // Only the last three characters of the path are checked, case-insensitively; a
@@ -491,8 +495,8 @@ namespace iFlyDotNet
                     // The whole buffer is copied even on a short final read, but only _readSize
                     // bytes are declared to the engine.
                     Marshal.Copy(buffer, 0, _ptr, buffer.Length);
-                    // Every chunk, including the first, is sent as CONTINUE, and it uses whatever
-                    // session id the instance currently holds.
+                    // Every chunk, including the first, is sent as CONTINUE to the session begun
+                    // above.
                     errorCode = ASRDll.QISRAudioWrite(sess_id, _ptr, (uint)_readSize, _status, ref _eps, ref _rec_status);                    
                     if (errorCode != (int)(ErrorCode.MSP_SUCCESS))
                     {
