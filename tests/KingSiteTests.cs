@@ -17,6 +17,7 @@ namespace Tests
         public readonly string Root;
         readonly int port;
         readonly Process server;
+        readonly SqlStandIn sql;
         readonly CookieContainer cookies = new CookieContainer();
 
         public KingSite(string sessionType)
@@ -28,8 +29,14 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(Root, "bin"));
             foreach (string dll in new[] { "King.dll", "ICSharpCode.SharpZipLib.dll" })
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(Root, "bin", dll));
+            // The site's SQL Server is a stand-in with a news table, on a free port.
+            sql = new SqlStandIn(TestSupport.FreePort());
+            string sqlConnection = "Data Source=127.0.0.1," + sql.Port + ";Initial Catalog=King;User ID=sa;Password=King123";
+            King.DataBase.SqlServer.GetNonQueryEffectedRow("create table news (tablekey integer primary key autoincrement, title nvarchar(100));" +
+                "insert into news (title) values ('第一条'); insert into news (title) values ('第二条')", sqlConnection);
             string config = Path.Combine(Root, "Web.config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("key=\"sessionType\" value=\"session\"", "key=\"sessionType\" value=\"" + sessionType + "\""));
+            File.WriteAllText(config, Regex.Replace(File.ReadAllText(config).Replace("key=\"sessionType\" value=\"session\"", "key=\"sessionType\" value=\"" + sessionType + "\""),
+                "Data Source=127.0.0.1,\\d+;", "Data Source=127.0.0.1," + sql.Port + ";"));
             do port = TestSupport.FreePort(); while (!Free(port + 1));
             ProcessStartInfo psi = new ProcessStartInfo("setsid", "bash \"" + Path.Combine(TestSupport.RepoRoot, "examples", "serve.sh") + "\" \"" + Root + "\" " + port);
             psi.UseShellExecute = false;
@@ -66,6 +73,7 @@ namespace Tests
         {
             Process.Start("kill", "-TERM -- -" + server.Id).WaitForExit();
             server.WaitForExit(10000);
+            sql.Dispose();
         }
     }
 
@@ -128,6 +136,13 @@ namespace Tests
                 Assert.Equal("", Cells(p));
                 Assert.Contains(site.Root + "/css\\deepblue.css", site.Get("?total=30"));
             }
+        }
+
+        [Fact]
+        public void SqlServerQueryFromTheSiteReturnsRows()
+        {
+            using (KingSite site = new KingSite("session"))
+                Assert.Equal("[{\"tablekey\":\"1\",\"title\":\"第一条\"},{\"tablekey\":\"2\",\"title\":\"第二条\"}]", KingSite.Span(site.Get(""), "news"));
         }
 
         [Fact]

@@ -4,6 +4,7 @@
     string sessionValue;
     string pager;
     string filePath;
+    string news;
 
     void Page_Load(object sender, EventArgs e)
     {
@@ -39,6 +40,16 @@
         html.strContent = "正文内容";
         html.strPl = "推荐";
         filePath = html.WriteFile(System.IO.File.ReadAllText(Server.MapPath("~/template.htm")), "news", "1");
+
+        // sqlconnstring 指向的 SQL Server 中 news 表的记录
+        try
+        {
+            news = King.DataBase.SqlServer.getDataTableJson("select tablekey, title from news order by tablekey");
+        }
+        catch (Exception ex)
+        {
+            news = ex.Message;
+        }
     }
 </script>
 <html>
@@ -46,6 +57,7 @@
 <body>
 <p>全局变量：<span id="session"><%= Server.HtmlEncode(sessionValue) %></span></p>
 <p>生成的文件：<span id="file"><%= Server.HtmlEncode(filePath) %></span></p>
+<p>SQL Server：<span id="news"><%= Server.HtmlEncode(news) %></span></p>
 <%= pager %>
 </body>
 </html>
