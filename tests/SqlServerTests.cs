@@ -15,18 +15,14 @@ namespace Tests
 {
     /// <summary>
     /// The SQL Server stand-in (stubs/SqlServerStandIn) with a new SQLite database, on the port of
-    /// the tests' sqlconnstring or on the one given.
+    /// the one given (ConfiguredSqlStandIn: the tests' sqlconnstring's).
     /// </summary>
-    public sealed class SqlStandIn : IDisposable
+    public class SqlStandIn : IDisposable
     {
         public static readonly string ConnectionString = ConfigurationManager.AppSettings["sqlconnstring"];
         public readonly string Database = Path.Combine(TestSupport.TempDir(), "king.db");
         public readonly int Port;
         Process server;
-
-        public SqlStandIn() : this(int.Parse(Regex.Match(ConnectionString, @",(\d+);").Groups[1].Value))
-        {
-        }
 
         public SqlStandIn(int port)
         {
@@ -58,11 +54,18 @@ namespace Tests
         }
     }
 
-    public class SqlServerTests : IClassFixture<SqlStandIn>
+    public sealed class ConfiguredSqlStandIn : SqlStandIn
+    {
+        public ConfiguredSqlStandIn() : base(int.Parse(Regex.Match(ConnectionString, @",(\d+);").Groups[1].Value))
+        {
+        }
+    }
+
+    public class SqlServerTests : IClassFixture<ConfiguredSqlStandIn>
     {
         readonly SqlStandIn standIn;
 
-        public SqlServerTests(SqlStandIn standIn)
+        public SqlServerTests(ConfiguredSqlStandIn standIn)
         {
             this.standIn = standIn;
         }
