@@ -35,6 +35,8 @@ http {
 }
 CONF
 export MONO_IOMAP=all
+# King.DataBase.Oracle loads the Oracle client stand-in (stubs/oci, built by make -C stubs).
+export LD_LIBRARY_PATH="$HERE/../stubs/lib${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 fastcgi-mono-server4 /applications=/:"$ROOT" /socket=tcp:127.0.0.1:$((PORT + 1)) &
 FCGI=$!
 trap 'kill $FCGI $NGINX 2>/dev/null; rm -rf "$RUN"' EXIT INT TERM

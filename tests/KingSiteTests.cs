@@ -18,6 +18,7 @@ namespace Tests
         readonly int port;
         readonly Process server;
         readonly SqlStandIn sql;
+        public readonly string SqlConnection;
         readonly CookieContainer cookies = new CookieContainer();
 
         public KingSite(string sessionType)
@@ -31,12 +32,12 @@ namespace Tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(Root, "bin", dll));
             // The site's SQL Server is a stand-in with a news table, on a free port.
             sql = new SqlStandIn(TestSupport.FreePort());
-            string sqlConnection = "Data Source=127.0.0.1," + sql.Port + ";Initial Catalog=King;User ID=sa;Password=King123";
+            SqlConnection = "Data Source=127.0.0.1," + sql.Port + ";Initial Catalog=King;User ID=sa;Password=King123";
             King.DataBase.SqlServer.GetNonQueryEffectedRow("create table news (tablekey integer primary key autoincrement, title nvarchar(100));" +
-                "insert into news (title) values ('第一条'); insert into news (title) values ('第二条')", sqlConnection);
+                "insert into news (title) values ('第一条'); insert into news (title) values ('第二条')", SqlConnection);
             string config = Path.Combine(Root, "Web.config");
             File.WriteAllText(config, Regex.Replace(File.ReadAllText(config).Replace("key=\"sessionType\" value=\"session\"", "key=\"sessionType\" value=\"" + sessionType + "\""),
-                "Data Source=127.0.0.1,\\d+;", "Data Source=127.0.0.1," + sql.Port + ";"));
+                "Data Source=127.0.0.1,\\d+;", "Data Source=127.0.0.1," + sql.Port + ";").Replace("Data Source=/tmp/king.db;", "Data Source=" + sql.Database + ";"));
             do port = TestSupport.FreePort(); while (!Free(port + 1));
             ProcessStartInfo psi = new ProcessStartInfo("setsid", "bash \"" + Path.Combine(TestSupport.RepoRoot, "examples", "serve.sh") + "\" \"" + Root + "\" " + port);
             psi.UseShellExecute = false;
@@ -143,6 +144,21 @@ namespace Tests
         {
             using (KingSite site = new KingSite("session"))
                 Assert.Equal("[{\"tablekey\":\"1\",\"title\":\"第一条\"},{\"tablekey\":\"2\",\"title\":\"第二条\"}]", KingSite.Span(site.Get(""), "news"));
+        }
+
+        [Fact]
+        public void OracleQueryFromTheSiteReturnsRowsAndLogsAFailureInTheRequestsErrorFolder()
+        {
+            using (KingSite site = new KingSite("session"))
+            {
+                Assert.Equal("[{\"tablekey\":\"1\",\"title\":\"第一条\"},{\"tablekey\":\"2\",\"title\":\"第二条\"}]", KingSite.Span(site.Get(""), "oracle"));
+                Directory.CreateDirectory(Path.Combine(site.Root, "error"));
+                King.DataBase.SqlServer.GetNonQueryEffectedRow("drop table news", site.SqlConnection);
+                Assert.Contains("ORA-20000: no such table: news", KingSite.Span(site.Get(""), "oracle"));
+                string log = File.ReadAllText(Path.Combine(site.Root, "error", DateTime.Now.ToString("yyyy-MM-dd") + ".txt"));
+                Assert.Contains("sql语句为：select tablekey, title from news order by tablekey", log);
+                Assert.Contains("ORA-20000: no such table: news", log);
+            }
         }
 
         [Fact]

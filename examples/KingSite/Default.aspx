@@ -5,6 +5,7 @@
     string pager;
     string filePath;
     string news;
+    string oracleNews;
 
     void Page_Load(object sender, EventArgs e)
     {
@@ -50,6 +51,16 @@
         {
             news = ex.Message;
         }
+
+        // oraclestring 指向的 Oracle 中 news 表的记录；出错时写入本页所在目录下的 error 目录
+        try
+        {
+            oracleNews = King.DataBase.SqlServer.getJsonOfDataTable(King.DataBase.Oracle.GetDataSet("select tablekey, title from news order by tablekey").Tables[0]);
+        }
+        catch (Exception ex)
+        {
+            oracleNews = ex.Message.Split('\n')[0];
+        }
     }
 </script>
 <html>
@@ -58,6 +69,7 @@
 <p>全局变量：<span id="session"><%= Server.HtmlEncode(sessionValue) %></span></p>
 <p>生成的文件：<span id="file"><%= Server.HtmlEncode(filePath) %></span></p>
 <p>SQL Server：<span id="news"><%= Server.HtmlEncode(news) %></span></p>
+<p>Oracle：<span id="oracle"><%= Server.HtmlEncode(oracleNews) %></span></p>
 <%= pager %>
 </body>
 </html>

@@ -13,12 +13,12 @@ namespace King.DataBase
     public class Access
     {
         /// <summary>
-        /// The log file name comes from the current culture's short date, so one file collects each
-        /// day's errors. It needs an active HttpContext.
+        /// The log file is named by the date (yyyy-MM-dd, as SqlServer names its log), so one file
+        /// collects each day's errors. It needs an active HttpContext.
         /// </summary>
         private static void writeExceptionInfo(string msg, string sql)
         {
-            string strFileName = HttpContext.Current.Server.MapPath("~/error") + "\\" + DateTime.Now.ToShortDateString() + ".txt";
+            string strFileName = HttpContext.Current.Server.MapPath("~/error") + "\\" + DateTime.Now.ToString("yyyy-MM-dd") + ".txt";
             // AppendText also creates a missing file, so this step only guarantees that the file
             // exists first.
             if (!File.Exists(strFileName))

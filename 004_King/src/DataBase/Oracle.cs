@@ -14,7 +14,7 @@ namespace King.DataBase
         /// </summary>
         private static void writeExceptionInfo(string msg, string sql)
         {
-            string strFileName = HttpContext.Current.Server.MapPath("error") + "\\" + DateTime.Now.ToShortDateString() + ".txt";
+            string strFileName = HttpContext.Current.Server.MapPath("error") + "\\" + DateTime.Now.ToString("yyyy-MM-dd") + ".txt";
             if (!System.IO.File.Exists(strFileName))
             {
                 System.IO.FileStream fs = System.IO.File.Create(strFileName);
