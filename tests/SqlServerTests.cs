@@ -14,8 +14,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The SQL Server stand-in (stubs/SqlServerStandIn) with a new SQLite database, on the port of
-    /// the one given (ConfiguredSqlStandIn: the tests' sqlconnstring's).
+    /// The SQL Server stand-in (stubs/SqlServerStandIn) with a new SQLite database, on the given
+    /// port (ConfiguredSqlStandIn: on the port of the tests' sqlconnstring).
     /// </summary>
     public class SqlStandIn : IDisposable
     {

@@ -527,22 +527,17 @@ static void fill(define_t *d, sqlite3_value *v)
             *d->len = 0;
         return;
     }
-    switch (d->type) {
-    default: {
-        /* Every column is defined as text: numbers go out in SQLite's text form, which the
-           caller parses with the separators above. SQLT_STR also gets a closing NUL. */
-        const unsigned char *text = d->type == SQLT_BIN ? sqlite3_value_blob(v) : sqlite3_value_text(v);
-        len = sqlite3_value_bytes(v);
-        if (len > (unsigned)d->size)
-            len = d->size;
-        if (d->type == SQLT_STR && len == (unsigned)d->size && len > 0)
-            len--;
-        memcpy(d->value, text, len);
-        if (d->type == SQLT_STR)
-            ((char *)d->value)[len] = 0;
-        break;
-    }
-    }
+    /* Every column is defined as text: numbers go out in SQLite's text form, which the caller
+       parses with the separators above. SQLT_STR also gets a closing NUL. */
+    const unsigned char *text = d->type == SQLT_BIN ? sqlite3_value_blob(v) : sqlite3_value_text(v);
+    len = sqlite3_value_bytes(v);
+    if (len > (unsigned)d->size)
+        len = d->size;
+    if (d->type == SQLT_STR && len == (unsigned)d->size && len > 0)
+        len--;
+    memcpy(d->value, text, len);
+    if (d->type == SQLT_STR)
+        ((char *)d->value)[len] = 0;
     if (d->len != NULL)
         *d->len = len;
 }
