@@ -2,9 +2,9 @@
  * Oracle client stand-in: libclntsh.so, the library that Mono's System.Data.OracleClient loads
  * for "oci". No Oracle client or server can be had here, so the OCI calls that OracleClient
  * makes to connect, prepare and execute a statement, describe its columns, define and fetch the
- * rows, read the changed-row count, commit and report errors are answered by SQLite: the
- * connection string's Data Source names the SQLite database file. Statements go to SQLite as they
- * are. It is not an Oracle client; setting OCI_STANDIN_TRACE prints each call on stderr.
+ * rows, read the changed-row count and report errors are answered by SQLite, which commits each
+ * statement as it runs; the connection string's Data Source names the SQLite database file.
+ * Statements go to SQLite as they are. It is not an Oracle client; setting OCI_STANDIN_TRACE prints each call on stderr.
  */
 #define _GNU_SOURCE
 #include <sqlite3.h>
@@ -22,11 +22,9 @@
 
 /* Handle and descriptor types */
 #define OCI_HTYPE_ENV 1
-#define OCI_HTYPE_ERROR 2
 #define OCI_HTYPE_SVCCTX 3
 #define OCI_HTYPE_STMT 4
 #define OCI_HTYPE_SERVER 8
-#define OCI_HTYPE_SESSION 9
 #define OCI_DTYPE_PARAM 53
 
 /* Attributes */
@@ -37,11 +35,8 @@
 #define OCI_ATTR_SCALE 6
 #define OCI_ATTR_IS_NULL 7
 #define OCI_ATTR_SERVER 6
-#define OCI_ATTR_SESSION 7
 #define OCI_ATTR_ROW_COUNT 9
 #define OCI_ATTR_PARAM_COUNT 18
-#define OCI_ATTR_USERNAME 22
-#define OCI_ATTR_PASSWORD 23
 #define OCI_ATTR_STMT_TYPE 24
 
 /* External data types */
@@ -50,7 +45,6 @@
 #define SQLT_STR 5
 #define SQLT_BIN 23
 
-#define OCI_COMMIT_ON_SUCCESS 0x20
 
 typedef struct handle handle;
 
@@ -72,15 +66,13 @@ typedef struct {
 
 struct handle {
     int htype;
-    handle *parent;
     /* error */
     int code;
     char message[1024];
     /* server / service context */
     char *dblink;
-    handle *server, *session;
+    handle *server;
     sqlite3 *db;
-    int in_transaction;
     /* statement */
     char *sql;
     result_t result;
@@ -107,13 +99,11 @@ static void trace(const char *fmt, ...)
     va_end(ap);
 }
 
-static handle *make(int htype, handle *parent)
+static handle *make(int htype)
 {
     handle *h = calloc(1, sizeof *h);
-    if (h != NULL) {
+    if (h != NULL)
         h->htype = htype;
-        h->parent = parent;
-    }
     return h;
 }
 
@@ -143,22 +133,15 @@ static void clear_result(result_t *r)
 int OCIEnvCreate(handle **envhpp, unsigned mode, void *ctxp, void *m, void *r, void *f, size_t xtramem, void **usrmempp)
 {
     trace("OCIEnvCreate mode=%u", mode);
-    *envhpp = make(OCI_HTYPE_ENV, NULL);
+    *envhpp = make(OCI_HTYPE_ENV);
     return *envhpp ? OCI_SUCCESS : OCI_ERROR;
 }
 
 int OCIHandleAlloc(handle *parent, handle **hndlpp, unsigned type, size_t xtramem, void **usrmempp)
 {
     trace("OCIHandleAlloc type=%u", type);
-    *hndlpp = make(type, parent);
+    *hndlpp = make(type);
     return *hndlpp ? OCI_SUCCESS : OCI_ERROR;
-}
-
-int OCIDescriptorAlloc(handle *parent, handle **descpp, unsigned type, size_t xtramem, void **usrmempp)
-{
-    trace("OCIDescriptorAlloc type=%u", type);
-    *descpp = make(type, parent);
-    return *descpp ? OCI_SUCCESS : OCI_ERROR;
 }
 
 int OCIHandleFree(handle *h, unsigned type)
@@ -207,8 +190,6 @@ int OCIAttrSet(handle *h, unsigned htype, void *attr, unsigned size, unsigned at
         return OCI_INVALID_HANDLE;
     if (htype == OCI_HTYPE_SVCCTX && attrtype == OCI_ATTR_SERVER)
         h->server = attr;
-    else if (htype == OCI_HTYPE_SVCCTX && attrtype == OCI_ATTR_SESSION)
-        h->session = attr;
     return OCI_SUCCESS;
 }
 
@@ -224,7 +205,6 @@ int OCISessionBegin(handle *svc, handle *err, handle *session, unsigned cred, un
         return r;
     }
     sqlite3_busy_timeout(svc->db, 30000);
-    svc->session = session;
     return OCI_SUCCESS;
 }
 
@@ -232,18 +212,9 @@ int OCISessionEnd(handle *svc, handle *err, handle *session, unsigned mode)
 {
     trace("OCISessionEnd");
     if (svc != NULL && svc->db != NULL) {
-        if (svc->in_transaction)
-            sqlite3_exec(svc->db, "ROLLBACK", NULL, NULL, NULL);
         sqlite3_close(svc->db);
         svc->db = NULL;
-        svc->in_transaction = 0;
     }
-    return OCI_SUCCESS;
-}
-
-int OCIServerVersion(handle *h, handle *err, char *buf, unsigned size, unsigned type)
-{
-    snprintf(buf, size, "SQLite %s (Oracle client stand-in)", sqlite3_libversion());
     return OCI_SUCCESS;
 }
 
@@ -349,39 +320,6 @@ static int statement_type(const char *sql)
     return 0;
 }
 
-int OCITransStart(handle *svc, handle *err, unsigned timeout, unsigned flags)
-{
-    trace("OCITransStart");
-    if (svc == NULL || svc->db == NULL)
-        return OCI_INVALID_HANDLE;
-    if (!svc->in_transaction && sqlite3_exec(svc->db, "BEGIN", NULL, NULL, NULL) != SQLITE_OK)
-        return fail(err, 20000, sqlite3_errmsg(svc->db));
-    svc->in_transaction = 1;
-    return OCI_SUCCESS;
-}
-
-static int end_transaction(handle *svc, handle *err, const char *sql)
-{
-    if (svc == NULL || svc->db == NULL)
-        return OCI_INVALID_HANDLE;
-    if (svc->in_transaction && sqlite3_exec(svc->db, sql, NULL, NULL, NULL) != SQLITE_OK)
-        return fail(err, 20000, sqlite3_errmsg(svc->db));
-    svc->in_transaction = 0;
-    return OCI_SUCCESS;
-}
-
-int OCITransCommit(handle *svc, handle *err, unsigned flags)
-{
-    trace("OCITransCommit");
-    return end_transaction(svc, err, "COMMIT");
-}
-
-int OCITransRollback(handle *svc, handle *err, unsigned flags)
-{
-    trace("OCITransRollback");
-    return end_transaction(svc, err, "ROLLBACK");
-}
-
 int OCIStmtExecute(handle *svc, handle *stmt, handle *err, unsigned iters, unsigned rowoff, void *snap_in, void *snap_out, unsigned mode)
 {
     sqlite3_stmt *s;
@@ -390,7 +328,6 @@ int OCIStmtExecute(handle *svc, handle *stmt, handle *err, unsigned iters, unsig
     trace("OCIStmtExecute iters=%u mode=%u", iters, mode);
     if (svc == NULL || stmt == NULL || svc->db == NULL || stmt->sql == NULL)
         return OCI_INVALID_HANDLE;
-    stmt->parent = svc;
     r = &stmt->result;
     clear_result(r);
     if (sqlite3_prepare_v2(svc->db, stmt->sql, -1, &s, NULL) != SQLITE_OK)
@@ -442,8 +379,6 @@ int OCIStmtExecute(handle *svc, handle *stmt, handle *err, unsigned iters, unsig
     for (int c = 0; c < r->columns; c++)
         if (r->kinds[c] == SQLITE_NULL)
             r->kinds[c] = SQLITE_TEXT;
-    if ((mode & OCI_COMMIT_ON_SUCCESS) && svc->in_transaction)
-        return end_transaction(svc, err, "COMMIT");
     return OCI_SUCCESS;
 }
 
@@ -452,7 +387,7 @@ int OCIParamGet(handle *h, unsigned htype, handle *err, handle **parmdpp, unsign
     trace("OCIParamGet pos=%u", pos);
     if (h == NULL || pos < 1 || (int)pos > h->result.columns)
         return fail(err, 24334, "no descriptor for this position");
-    *parmdpp = make(OCI_DTYPE_PARAM, h);
+    *parmdpp = make(OCI_DTYPE_PARAM);
     (*parmdpp)->stmt = h;
     (*parmdpp)->column = pos - 1;
     return OCI_SUCCESS;
@@ -557,7 +492,3 @@ int OCIStmtFetch(handle *stmt, handle *err, unsigned nrows, unsigned short orien
     return OCI_SUCCESS;
 }
 
-int OCICacheFree(handle *env, handle *err, handle *stmt)
-{
-    return OCI_SUCCESS;
-}
