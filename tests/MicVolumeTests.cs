@@ -10,8 +10,8 @@ namespace Tests
 {
     public class MicVolumeTests
     {
-        // A 16 kHz mono 16-bit WAV: a 1 kHz tone of the given amplitude.
-        public static string WriteTone(string path, double seconds, int amplitude)
+        // A 16 kHz mono 16-bit WAV: a tone of the given amplitude (1 kHz unless told).
+        public static string WriteTone(string path, double seconds, int amplitude, double frequency = 1000)
         {
             int n = (int)(16000 * seconds);
             using (BinaryWriter w = new BinaryWriter(File.Create(path)))
@@ -20,7 +20,7 @@ namespace Tests
                 w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(16000); w.Write(32000); w.Write((short)2); w.Write((short)16);
                 w.Write("data".ToCharArray()); w.Write(n * 2);
                 for (int i = 0; i < n; i++)
-                    w.Write((short)(amplitude * Math.Sin(2 * Math.PI * 1000 * i / 16000.0)));
+                    w.Write((short)(amplitude * Math.Sin(2 * Math.PI * frequency * i / 16000.0)));
             }
             return path;
         }
@@ -60,6 +60,10 @@ namespace Tests
             List<float> silence = Levels(WriteTone(Path.Combine(dir, "silence.wav"), 3, 0), out interval, out afterStop);
             Assert.InRange(silence.Count, 20, 40);
             Assert.All(silence, v => Assert.Equal(50 / 15.0f, v));
+
+            // The level follows the loudest sample of each buffer, whatever the pitch.
+            foreach (int hz in new[] { 1000, 500 })
+                Assert.All(Levels(WriteTone(Path.Combine(dir, hz + ".wav"), 3, 4000, hz), out interval, out afterStop), v => Assert.Equal(1000 / 15.0f, v));
         }
     }
 }

@@ -76,14 +76,16 @@ namespace Tests
             string wav = Speech(dir, 0.3, 0.5);
             string pcm = Path.Combine(dir, "speech.pcm");
             File.WriteAllBytes(pcm, File.ReadAllBytes(wav).Skip(44).ToArray());
+            // One recognizer for both files: the engine is ready again after each file.
+            Recognizer r = new Recognizer();
             foreach (string input in new[] { wav, pcm })
             {
-                Recognizer r = new Recognizer();
+                lock (r.Texts) r.Texts.Clear();
                 string outFile = input + ".txt";
                 r.Isr.Audio2Txt(input, outFile);
                 AssertWords(r.Text);
                 Assert.Equal(r.Text, File.ReadAllText(outFile));
-                Assert.Equal(1, r.EndCount);
+                Assert.Equal(input == wav ? 1 : 2, r.EndCount);
             }
         }
 
@@ -170,8 +172,23 @@ namespace Tests
             WinFormsThread.Shared.Run(r.Isr.StopRecoding);
             AssertWords(r.Text);
             Assert.Equal(1, r.EndCount);
-            // StopRecoding leaves the state-check thread running; iatStop ends it.
+            // StopRecoding ends the state-check thread and leaves the engine ready for a new start.
+            Assert.False(r.Isr.voice_flag);
+            int beats;
+            lock (r.Beats) beats = r.Beats.Count;
+            Thread.Sleep(1000);
+            lock (r.Beats) Assert.Equal(beats, r.Beats.Count);
+            WinFormsThread.Shared.Run(r.Isr.iatStart);
+            Assert.True(r.Isr.voice_flag);
             WinFormsThread.Shared.Run(r.Isr.iatStop);
+            Assert.Equal(2, r.EndCount);
+
+            // Live recognition needs no event handlers.
+            iFlyISR bare = WinFormsThread.Shared.Run(() => new iFlyISR("appid = test", SessionParams));
+            WinFormsThread.Shared.Run(bare.iatStart);
+            Thread.Sleep(1000);
+            WinFormsThread.Shared.Run(bare.iatStop);
+            Assert.False(bare.voice_flag);
         }
     }
 }

@@ -48,10 +48,14 @@ namespace iFlyDotNet
 		private void wis_back_DataAvailable(object sender, WaveInEventArgs e)
 		{
 
-			// Only the first eight bytes of each buffer, four samples, feed the level.
-			Int64 vol_top = BitConverter.ToInt64(e.Buffer, 0);
+			// The loudest sample of the whole buffer feeds the level.
+			Int64 vol_top = 0;
+			for (int i = 0; i + 1 < e.BytesRecorded; i += 2)
+			{
+				vol_top = Math.Max(vol_top, Math.Abs((Int64)BitConverter.ToInt16(e.Buffer, i)));
+			}
 
-			Int64 max_200 = (Int64)(Math.Pow(2, 50));
+			Int64 max_200 = 4;
 			// Int64 division truncates before the float conversion.
 			float vol = Math.Abs(vol_top / max_200);
 

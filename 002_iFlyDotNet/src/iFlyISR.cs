@@ -129,8 +129,7 @@ namespace iFlyDotNet
             wis.DeviceNumber = 0;
             wis.WaveFormat = pcmconfig;
             wis.BufferMilliseconds = 500;//duration of each callback
-            // 16000 samples/s × 2 bytes × 0.5 s = 16000 bytes per callback; every live frame is
-            // written to the engine with this fixed length rather than with e.BytesRecorded.
+            // 16000 samples/s × 2 bytes × 0.5 s = 16000 bytes per callback.
             bytelength = (uint)(dwSampleRate * (bitsPerSample / 8) * (wis.BufferMilliseconds / 1000.0f));//录制音频时  每次回调所获取的byte数
             int rec_ret = ASRDll.QISRInit(acot_param);
            
@@ -156,14 +155,13 @@ namespace iFlyDotNet
             if (!voice_flag)
             {
                 Console.WriteLine("iatstart...");
-                wis.DataAvailable += new EventHandler<WaveInEventArgs>(wis_DataAvailable);
-                wis.StartRecording();
                 int errorCode = -1;
-                // The session is begun after recording starts, so the first callbacks may run with
-                // no session id yet.
+                // The session is begun before recording starts, so every callback has a session id.
                 sess_id = iFlyTTS.Ptr2Str(ASRDll.QISRSessionBegin(string.Empty, sess_param, ref errorCode));
                 if (errorCode != (int)ErrorCode.MSP_SUCCESS)
                     throw new Exception("QISRSessionBegin失败，错误代码:" + ((ErrorCode)errorCode).ToString("G"));
+                wis.DataAvailable += new EventHandler<WaveInEventArgs>(wis_DataAvailable);
+                wis.StartRecording();
                 voice_flag = true;
                 satecheck = new System.Threading.Thread(new System.Threading.ThreadStart(StateCheck));
                 satecheck.Start();
@@ -181,9 +179,7 @@ namespace iFlyDotNet
                 satecheck.Abort();
                 Console.WriteLine("iatstop...");
                 int ret = ASRDll.QISRSessionEnd(sess_id, string.Empty);
-                // ISREnd is raised without a null check, so a handler must be attached before
-                // stopping.
-                ISREnd(this, new EventArgs());
+                ISREnd?.Invoke(this, new EventArgs());
                 // A new delegate of the same method on the same instance compares equal, so this
                 // removes the handler added in iatStart.
                 wis.DataAvailable -= new EventHandler<WaveInEventArgs>(wis_DataAvailable);
@@ -205,11 +201,11 @@ namespace iFlyDotNet
                 // Any status other than LOOKING_FOR_SPEECH, including NULL, is reported as true.
                 if (Ep_status != EpStatus.ISR_EP_LOOKING_FOR_SPEECH)
                 {                     
-                    RecEpStates(this, true);
+                    RecEpStates?.Invoke(this, true);
                 }                            
                 else
                 {
-                    RecEpStates(this, false);
+                    RecEpStates?.Invoke(this, false);
                 }                                    
                 // The endpoint status is set by the engine inside wis_DataAvailable on the
                 // recording thread; this loop only reacts once speech has ended or timed out.
@@ -233,7 +229,7 @@ namespace iFlyDotNet
                             if (_back != IntPtr.Zero)
                             {
                                 string back_rs = iFlyTTS.Ptr2Str(_back);
-                                DataArrived(this, new DataArrivedEventArgs(back_rs));
+                                DataArrived?.Invoke(this, new DataArrivedEventArgs(back_rs));
                                 System.Console.WriteLine("frome state check thread: " + back_rs); 
                             }
                             else
@@ -289,7 +285,7 @@ namespace iFlyDotNet
                 Thread.Sleep(300); 
                 // Reports session id, both statuses and the audiolist count roughly every 300 ms
                 // as a heartbeat.
-                RecRunning(this, new DataArrivedEventArgs(string.Format("ssid:{0} epstate:{1} recstate:{2} audiolist:<{3}>", sess_id, Ep_status, Rec_status, audiolist.Count)));
+                RecRunning?.Invoke(this, new DataArrivedEventArgs(string.Format("ssid:{0} epstate:{1} recstate:{2} audiolist:<{3}>", sess_id, Ep_status, Rec_status, audiolist.Count)));
             }      
         }
 
@@ -344,6 +340,10 @@ namespace iFlyDotNet
         /// </summary>
         public void StopRecoding()
         {
+            // Like iatStop, the polling thread and the audio handler end before the last write.
+            if (satecheck != null && satecheck.IsAlive)
+                satecheck.Abort();
+            wis.DataAvailable -= new EventHandler<WaveInEventArgs>(wis_DataAvailable);
             wis.StopRecording();
             AudioStatus Status = AudioStatus.ISR_AUDIO_SAMPLE_LAST;
             EpStatus Ep_status = EpStatus.ISR_EP_NULL;
@@ -362,7 +362,7 @@ namespace iFlyDotNet
                 if (_back != IntPtr.Zero)
                 {
                     string _result = iFlyTTS.Ptr2Str(_back);
-                    DataArrived(this, new DataArrivedEventArgs(_result));
+                    DataArrived?.Invoke(this, new DataArrivedEventArgs(_result));
                     System.Console.WriteLine("传完音频后返回结果！-->" + _result);
                 }
                 // Polls every 200 ms until the engine reports the speech complete; there is no
@@ -372,9 +372,11 @@ namespace iFlyDotNet
             while (Get_Rec_status != RecogStatus.ISR_REC_STATUS_SPEECH_COMPLETE);
             //结束本轮识别会话
             errorCode = ASRDll.QISRSessionEnd(sess_id, string.Empty);
-            //本次识别完毕
+            //本次识别完毕，引擎重新初始化，以便再次识别
             errorCode = ASRDll.QISRFini();
-            ISREnd(this, new EventArgs());
+            errorCode = ASRDll.QISRInit(acot_param);
+            voice_flag = false;
+            ISREnd?.Invoke(this, new EventArgs());
            
         }
 
@@ -392,7 +394,7 @@ namespace iFlyDotNet
                 if (_back != IntPtr.Zero)
                 {
                     string _result = iFlyTTS.Ptr2Str(_back);
-                    DataArrived(this, new DataArrivedEventArgs(_result));
+                    DataArrived?.Invoke(this, new DataArrivedEventArgs(_result));
                     Console.WriteLine(_result);
                 }
             }
@@ -419,12 +421,12 @@ namespace iFlyDotNet
             {                
                 // The first write of a session must carry SAMPLE_FIRST; the engine then moves
                 // Ep_status off ISR_EP_NULL, so every later callback takes a CONTINUE branch.
-                errorCode = ASRDll.QISRAudioWrite(sess_id, _frame, bytelength, AudioStatus.ISR_AUDIO_SAMPLE_FIRST, ref Ep_status, ref Rec_status);               
+                errorCode = ASRDll.QISRAudioWrite(sess_id, _frame, (uint)e.BytesRecorded, AudioStatus.ISR_AUDIO_SAMPLE_FIRST, ref Ep_status, ref Rec_status);               
             }                   
             else if (Ep_status == EpStatus.ISR_EP_LOOKING_FOR_SPEECH)//检测到音频 
             {
                
-                errorCode = ASRDll.QISRAudioWrite(sess_id, _frame, bytelength, AudioStatus.ISR_AUDIO_SAMPLE_CONTINUE, ref Ep_status, ref Rec_status);                
+                errorCode = ASRDll.QISRAudioWrite(sess_id, _frame, (uint)e.BytesRecorded, AudioStatus.ISR_AUDIO_SAMPLE_CONTINUE, ref Ep_status, ref Rec_status);                
             }
                 
             else if (Ep_status == EpStatus.ISR_EP_IN_SPEECH) //开始说话
@@ -433,7 +435,7 @@ namespace iFlyDotNet
                 // Once Ep_status reaches AFTER_SPEECH or TIMEOUT no branch matches, so the
                 // callback drops the audio until StateCheck resets the status to ISR_EP_NULL on a
                 // new session.
-                errorCode = ASRDll.QISRAudioWrite(sess_id, _frame, bytelength, AudioStatus.ISR_AUDIO_SAMPLE_CONTINUE, ref Ep_status, ref Rec_status);                
+                errorCode = ASRDll.QISRAudioWrite(sess_id, _frame, (uint)e.BytesRecorded, AudioStatus.ISR_AUDIO_SAMPLE_CONTINUE, ref Ep_status, ref Rec_status);                
             }
            
             // The engine receives the frame during the write call, so the native block is freed in
@@ -501,6 +503,7 @@ namespace iFlyDotNet
                     if (errorCode != (int)(ErrorCode.MSP_SUCCESS))
                     {
                         fs.Close();
+                        Marshal.FreeHGlobal(_ptr);
                         throw new Exception("QISRAudioWrite err,errCode=" + ((ErrorCode)errorCode).ToString("G"));
                     }                        
                     // Partial results are fetched only when the write reports a result is ready,
@@ -511,7 +514,7 @@ namespace iFlyDotNet
                         if (res_ptr != IntPtr.Zero)
                         {
                             string _result = iFlyTTS.Ptr2Str(res_ptr);
-                            DataArrived(this, new DataArrivedEventArgs(_result));
+                            DataArrived?.Invoke(this, new DataArrivedEventArgs(_result));
                             rs += _result;
                             Console.WriteLine("返回部分结果！:" + _result);
                         }
@@ -526,9 +529,9 @@ namespace iFlyDotNet
                 // The last write is flagged SAMPLE_LAST with a length of one byte taken from the
                 // reused buffer.
                 errorCode = ASRDll.QISRAudioWrite(sess_id, _ptr, 1, _status, ref _eps, ref _rec_status);
+                Marshal.FreeHGlobal(_ptr);
                  if (errorCode != (int)(ErrorCode.MSP_SUCCESS))
                     throw new Exception("QISRAudioWrite write last audio err,errCode=" + ((ErrorCode)errorCode).ToString("G"));
-                Marshal.FreeHGlobal(_ptr);
 
                 int _try = 0;
                 do
@@ -537,7 +540,7 @@ namespace iFlyDotNet
                     if (_back != IntPtr.Zero)
                     {
                         string _result = iFlyTTS.Ptr2Str(_back);
-                        DataArrived(this, new DataArrivedEventArgs(_result));
+                        DataArrived?.Invoke(this, new DataArrivedEventArgs(_result));
                         rs += _result;
                         Console.WriteLine("传完音频后返回结果！:" + _result);
                     }
@@ -560,11 +563,12 @@ namespace iFlyDotNet
             }
             finally
             {
-                // The session is always ended and the engine finalised, even after an exception,
-                // and ISREnd is raised either way.
+                // The session is always ended and the engine finalised and initialised again for the
+                // next recognition, even after an exception, and ISREnd is raised either way.
                 errorCode = ASRDll.QISRSessionEnd(sess_id, string.Empty);               
                 errorCode = ASRDll.QISRFini();
-                ISREnd(this, new EventArgs());
+                errorCode = ASRDll.QISRInit(acot_param);
+                ISREnd?.Invoke(this, new EventArgs());
             }
         }
         #endregion
