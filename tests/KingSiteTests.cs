@@ -87,8 +87,8 @@ namespace Tests
             {
                 Assert.Equal("甲乙", KingSite.Span(site.Get("?value=" + Uri.EscapeDataString("甲乙")), "session"));
                 Assert.Equal("甲乙", KingSite.Span(site.Get(""), "session"));
-                Assert.Equal("(未设置)", KingSite.Span(site.Get("?clear=1"), "session"));
-                Assert.Equal("(未设置)", KingSite.Span(site.Get(""), "session"));
+                Assert.Equal("", KingSite.Span(site.Get("?clear=1"), "session"));
+                Assert.Equal("", KingSite.Span(site.Get(""), "session"));
             }
         }
 
@@ -135,7 +135,7 @@ namespace Tests
                 p = site.Get("?total=0");
                 Assert.Contains("共：0 页", p);
                 Assert.Equal("", Cells(p));
-                Assert.Contains(site.Root + "/css\\deepblue.css", site.Get("?total=30"));
+                Assert.Contains("<link href='/css/deepblue.css'", site.Get("?total=30"));
             }
         }
 

@@ -47,15 +47,19 @@ namespace Tests
         [Fact]
         public void TextSentByTcpIsReceivedOnLoopback()
         {
+            // Two messages on the same port, the second longer than one read.
             int port = TestSupport.FreePort();
-            Task<string> received = Task.Run(() => new Message(port).ReceivebyTcp("127.0.0.1"));
-            Message sender = new Message("127.0.0.1", port, "  你好 King ");
-            for (int i = 0; ; i++)
+            foreach (string text in new[] { "  你好 King ", new string('长', 1500) })
             {
-                try { sender.SendbyTcp(); break; }
-                catch (Exception) when (i < 50) { Thread.Sleep(100); }
+                Task<string> received = Task.Run(() => new Message(port).ReceivebyTcp("127.0.0.1"));
+                Message sender = new Message("127.0.0.1", port, text);
+                for (int i = 0; ; i++)
+                {
+                    try { sender.SendbyTcp(); break; }
+                    catch (Exception) when (i < 50) { Thread.Sleep(100); }
+                }
+                Assert.Equal("[mail]" + text.Trim(), received.Result);
             }
-            Assert.Equal("[mail]你好 King", received.Result.TrimEnd('\0'));
         }
     }
 
@@ -145,6 +149,8 @@ namespace Tests
             string bin = Path.Combine(dir, "data.bin");
             Assert.True(FileOper.writeFile(new byte[] { 9, 8, 7 }, bin));
             Assert.Equal(new byte[] { 9, 8, 7 }, FileOper.getBytesFromFile(bin));
+            Assert.True(FileOper.writeFile(new byte[] { 6 }, bin));
+            Assert.Equal(new byte[] { 6 }, FileOper.getBytesFromFile(bin));
             Assert.False(FileOper.writeFile(new byte[] { 1 }, Path.Combine(dir, "missing", "x.bin")));
         }
     }

@@ -11,7 +11,7 @@ namespace Tests
 {
     public class PicOperTests
     {
-        // One EXIF entry: tag, TIFF type (2 ASCII, 3 SHORT, 4 LONG, 5 RATIONAL) and value bytes.
+        // One EXIF entry: tag, TIFF type (2 ASCII, 3 SHORT, 4 LONG, 5 RATIONAL, 10 SRATIONAL) and value bytes.
         class Tag
         {
             public ushort Id, Type;
@@ -28,7 +28,7 @@ namespace Tests
             w.Write((ushort)tags.Count);
             foreach (Tag t in tags)
             {
-                int unit = t.Type == 3 ? 2 : t.Type == 4 ? 4 : t.Type == 5 ? 8 : 1;
+                int unit = t.Type == 3 ? 2 : t.Type == 4 ? 4 : t.Type == 5 || t.Type == 10 ? 8 : 1;
                 w.Write(t.Id);
                 w.Write(t.Type);
                 w.Write(t.Value.Length / unit);
@@ -79,7 +79,8 @@ namespace Tests
             List<Tag> exif = new List<Tag> {
                 new Tag(0x829a, 5, Rational(1, 100)), new Tag(0x829d, 5, Rational(28, 10)),
                 new Tag(0x8827, 3, BitConverter.GetBytes((ushort)200)), new Tag(0x9003, 2, Ascii("2026:12:13 10:20:30")),
-                new Tag(0x9207, 3, BitConverter.GetBytes((ushort)2)), new Tag(0x9209, 3, BitConverter.GetBytes((ushort)1)) };
+                new Tag(0x9207, 3, BitConverter.GetBytes((ushort)2)), new Tag(0x9209, 3, BitConverter.GetBytes((ushort)1)),
+                new Tag(0x9201, 10, Rational(6906891, 1000000)), new Tag(0x9202, 5, Rational(297, 100)), new Tag(0x920a, 5, Rational(50, 1)) };
             List<Tag> ifd0 = new List<Tag> { new Tag(0x10f, 2, Ascii("KingCam")), new Tag(0x110, 2, Ascii("Model 7")), new Tag(0x8769, 4, new byte[4]) };
             int exifOffset = 8 + Ifd(ifd0, 8).Length;
             ifd0[2].Value = BitConverter.GetBytes(exifOffset);
@@ -121,6 +122,9 @@ namespace Tests
             Assert.Equal("1/100", m.ExposureTime.DisplayValue);
             Assert.Equal("F 2.8", m.FNumber.DisplayValue);
             Assert.Equal("200", m.ISOSpeed.DisplayValue);
+            Assert.Equal("1/120s", m.ShutterSpeed.DisplayValue);
+            Assert.Equal("2.97", m.Aperture.DisplayValue);
+            Assert.Equal("50.00", m.FocalLength.DisplayValue);
             Assert.Equal("64", m.ImageWidth.DisplayValue);
             Assert.Equal("48", m.ImageHeight.DisplayValue);
             Assert.False(string.IsNullOrEmpty(m.XResolution.DisplayValue));

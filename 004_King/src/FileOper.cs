@@ -25,7 +25,7 @@ namespace King
                 {
                     FileInfo tempfif = new FileInfo(f.filepath);
                     //生成临时文件
-                    f.tempFilePath = tempFileDisk + ":\\" + f.filename + f.filepath.Substring(f.filepath.LastIndexOf("."));
+                    f.tempFilePath = tempFileDisk + ":\\" + f.filename + Path.GetExtension(f.filepath);
                     //判断临时文件是否存在，存在则先删除
                     FileInfo tempzfif = new FileInfo(f.tempFilePath);
                     if (tempzfif.Exists)
@@ -62,7 +62,7 @@ namespace King
         /// <returns></returns>
         public static byte[] getBytesFromFile(string filePath)
         {
-            FileStream fs = new FileStream(filePath, FileMode.Open);
+            FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             BinaryReader br = new BinaryReader(fs);
             byte[] returnBytes = br.ReadBytes((int)br.BaseStream.Length);
             br.Close();
@@ -103,7 +103,7 @@ namespace King
             System.IO.FileStream pFileStream = null;
             try
             {
-                pFileStream = new System.IO.FileStream(fileName, System.IO.FileMode.OpenOrCreate);
+                pFileStream = new System.IO.FileStream(fileName, System.IO.FileMode.Create);
                 pFileStream.Write(pReadByte, 0, pReadByte.Length);
             }
             catch

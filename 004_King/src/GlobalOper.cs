@@ -15,7 +15,7 @@ namespace King
             string returnStr = "";
             if (StringOper.getConfigValue("sessionType") == "session")
             {
-                returnStr = HttpContext.Current.Session[parasName].ToString();
+                returnStr = Convert.ToString(HttpContext.Current.Session[parasName]);
             }
             return returnStr;
         }

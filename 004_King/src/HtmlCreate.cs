@@ -94,9 +94,8 @@ namespace King
                 }
             }
 
-            // The path is rebuilt from DateTime.Now, so at a month boundary it can name a
-            // different folder than the one written to.
-            return NewPath + "\\" + wzid + "\\" + DateTime.Now.ToString("yyyyMM") + "\\" + strHtmlKey;
+            // The month folder is the one written to, the last part of path.
+            return NewPath + "\\" + wzid + "\\" + path.Substring(path.Length - 6) + "\\" + strHtmlKey;
         }
     }
 }

@@ -36,10 +36,9 @@ namespace King
 
 		public string getPagedString()
 		{
-			// The field itself is changed, so each call prepends the site path again; a second
-			// call on the same object yields a doubled path.
-			CssPath=HttpContext.Current.Server.MapPath("~")+CssPath;
-			string cssStr="<link href='"+CssPath+"\\"+cssFileName+"' rel='stylesheet' type='text/css'>";
+			// The stylesheet is linked by its URL under the site's root.
+			string cssUrl=VirtualPathUtility.ToAbsolute("~/"+CssPath);
+			string cssStr="<link href='"+cssUrl+"/"+cssFileName+"' rel='stylesheet' type='text/css'>";
 
 			string scriptStr="";
 			scriptStr=scriptStr+"<script language='javascript'> ";

@@ -180,19 +180,23 @@ namespace King
             myListener.Start();
 
             // The loop returns on the first accepted client, so only one message is read per call;
-            // the listener and client are left open.
+            // the listener stops once the client is accepted, so the port is free for the next call.
             while (true)
             {
                 TcpClient myClient = myListener.AcceptTcpClient();
+                myListener.Stop();
                 NetworkStream stream = myClient.GetStream();
 
                 byte[] buffer = new byte[1024];
-                // A single read of at most 1024 bytes, about 512 UTF-16 characters; longer or
-                // fragmented messages are cut off.
-                stream.Read(buffer, 0, buffer.Length);
-                // The whole buffer is decoded, so a shorter message comes back padded with '\0'
-                // characters.
-                String str = Encoding.Unicode.GetString(buffer);
+                // Reads until the sender closes the connection, as SendbyTcp does after writing,
+                // and decodes only the bytes received.
+                MemoryStream received = new MemoryStream();
+                int count;
+                while ((count = stream.Read(buffer, 0, buffer.Length)) > 0)
+                    received.Write(buffer, 0, count);
+                String str = Encoding.Unicode.GetString(received.ToArray());
+                stream.Close();
+                myClient.Close();
                 return str;
 
 

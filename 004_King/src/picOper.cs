@@ -388,8 +388,9 @@ namespace King
                         case "9201":
                             metaData.ShutterSpeed.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
 
-                            int shuttervalue1 = BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 0);
-                            strValue1 = shuttervalue1.ToString();
+                            // The value is the APEX Tv, a signed rational: the exposure is 1/2^Tv s.
+                            double shuttervalue1 = Math.Pow(2, BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 0) / (double)BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 4));
+                            strValue1 = Math.Round(shuttervalue1, 2).ToString();
 
                             metaData.ShutterSpeed.DisplayValue = "1/" + strValue1 + "s";
                             break;
@@ -449,31 +450,20 @@ namespace King
                         case "9202":
                             str1 = "";
                             metaData.Aperture.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
-                            // Only the first byte is used; the rest of the value is ignored.
-                            str1 = BitConverter.ToString(Photograph.GetPropertyItem(f).Value).Substring(0, 2);
-                            int chtvalue1 = Convert.ToInt32(str1, 16);
-                            str1 = chtvalue1.ToString();
-                            // Appending "00" ensures at least three characters for the Substring
-                            // calls below. The first digit goes before the dot and the next two
-                            // after it, so a first byte of 0x35 (53) becomes "5300" and displays
-                            // as "5.30". Values of 10 and above lose their place value: 0x64 (100)
-                            // shows as "1.00".
-                            str1 = str1 + "00";
+                            // The value is a rational, numerator over denominator, shown with two
+                            // decimals: 297/100 shows as "2.97".
+                            str1 = (BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 0) / (double)BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
 
-                            metaData.Aperture.DisplayValue = str1.Substring(0, 1) + "." + str1.Substring(1, 2);
+                            metaData.Aperture.DisplayValue = str1;
                             break;
                         //Brightness
                         case "9203":
                             str1 = "";
                             metaData.Brightness.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
-                            str1 = BitConverter.ToString(Photograph.GetPropertyItem(f).Value).Substring(0, 2);
-                           // Same first-byte rule as Aperture: the decimal digits of byte 0 are
-                           // split as d.dd after padding with "00".
-                           chtvalue1 = Convert.ToInt32(str1, 16);
-                            str1 = chtvalue1.ToString();
-                            str1 = str1 + "00";
+                            // Same rational rule as Aperture, signed.
+                            str1 = (BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 0) / (double)BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
 
-                            metaData.Brightness.DisplayValue = str1.Substring(0, 1) + "." + str1.Substring(1, 2);
+                            metaData.Brightness.DisplayValue = str1;
                             break;
                         //ExposureBias
                         case "9204":
@@ -484,14 +474,10 @@ namespace King
                         case "9205":
                             str1 = "";
                             metaData.MaxAperture.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
-                            // Same first-byte rule as Aperture, producing a d.dd display from byte
-                            // 0 alone.
-                            str1 = BitConverter.ToString(Photograph.GetPropertyItem(f).Value).Substring(0, 2);
-                            chtvalue1 = Convert.ToInt32(str1, 16);
-                            str1 = chtvalue1.ToString();
-                            str1 = str1 + "00";
+                            // Same rational rule as Aperture.
+                            str1 = (BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 0) / (double)BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
 
-                            metaData.MaxAperture.DisplayValue = str1.Substring(0, 1) + "." + str1.Substring(1, 2);
+                            metaData.MaxAperture.DisplayValue = str1;
                             break;
                         //SubjectDistance
                         case "9206":
@@ -507,13 +493,9 @@ namespace King
                         case "920a":
                             str1 = "";
                             metaData.FocalLength.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
-                            // Same first-byte rule as Aperture, producing a d.dd display from byte
-                            // 0 alone.
-                            str1 = BitConverter.ToString(Photograph.GetPropertyItem(f).Value).Substring(0, 2);
-                            chtvalue1 = Convert.ToInt32(str1, 16);
-                            str1 = chtvalue1.ToString();
-                            str1 = str1 + "00";
-                            metaData.FocalLength.DisplayValue = str1.Substring(0, 1) + "." + str1.Substring(1, 2);
+                            // Same rational rule as Aperture.
+                            str1 = (BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 0) / (double)BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
+                            metaData.FocalLength.DisplayValue = str1;
                             break;
 
                         //FlashPixVersion
@@ -526,10 +508,10 @@ namespace King
                         case "a001":
                             metaData.ColorSpace.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
                             // Only the values 1 and 65535 get a display value; any other value
-                            // leaves DisplayValue null. ToInt16 gives -1 for bytes FF-FF, so the
-                            // "65535" test never matches.
+                            // leaves DisplayValue null. The value is unsigned, so bytes FF-FF read
+                            // as 65535.
                             if (BitConverter.ToInt16(Photograph.GetPropertyItem(f).Value, 0).ToString() == "1") metaData.ColorSpace.DisplayValue = "RGB";
-                            if (BitConverter.ToInt16(Photograph.GetPropertyItem(f).Value, 0).ToString() == "65535") metaData.ColorSpace.DisplayValue = "Uncalibrated";
+                            if (BitConverter.ToUInt16(Photograph.GetPropertyItem(f).Value, 0).ToString() == "65535") metaData.ColorSpace.DisplayValue = "Uncalibrated";
                             break;
                         //FocalXResolution
                         case "a20e":
@@ -705,10 +687,9 @@ namespace King
         /// <param name="intHeight">要缩小到的高度</param>
         public static void SmallPic(string strOldPic, string strNewPic, int intWidth, int intHeight)
         {
-            // Stretches to exactly intWidth x intHeight with no aspect check. Setting the locals
-            // to null in finally does not dispose the bitmaps, so the source file stays locked
-            // until finalization.
-            System.Drawing.Bitmap objPic, objNewPic;
+            // Stretches to exactly intWidth x intHeight with no aspect check. Both bitmaps are
+            // disposed in finally, which releases the source file.
+            System.Drawing.Bitmap objPic = null, objNewPic = null;
 
             try
             {
@@ -723,8 +704,8 @@ namespace King
             }
             finally
             {
-                objPic = null;
-                objNewPic = null;
+                if (objPic != null) objPic.Dispose();
+                if (objNewPic != null) objNewPic.Dispose();
             }
         }
 
@@ -736,7 +717,7 @@ namespace King
         /// <param name="intWidth">要缩小或放大到的宽度</param>
         public static void SmallPicWidth(string strOldPic, string strNewPic, float intWidth)
         {
-            System.Drawing.Bitmap objPic, objNewPic;
+            System.Drawing.Bitmap objPic = null, objNewPic = null;
 
             try
             {
@@ -756,8 +737,8 @@ namespace King
             }
             finally
             {
-                objPic = null;
-                objNewPic = null;
+                if (objPic != null) objPic.Dispose();
+                if (objNewPic != null) objNewPic.Dispose();
             }
         }
 
@@ -769,7 +750,7 @@ namespace King
         /// <param name="intHeight">要缩小或放大到的高度</param>
         public static void SmallPicHeight(string strOldPic, string strNewPic, float intHeight)
         {
-            System.Drawing.Bitmap objPic, objNewPic;
+            System.Drawing.Bitmap objPic = null, objNewPic = null;
 
             try
             {
@@ -786,8 +767,8 @@ namespace King
             }
             finally
             {
-                objPic = null;
-                objNewPic = null;
+                if (objPic != null) objPic.Dispose();
+                if (objNewPic != null) objNewPic.Dispose();
             }
         }
 
@@ -810,6 +791,8 @@ namespace King
             string s = waterMarkWord;
             g.DrawString(s, f, b, 10, 10);
             g.Dispose();
+            f.Dispose();
+            b.Dispose();
             // The "." is searched across the whole path, so a dot in a folder name with no
             // extension on the file splits at the folder.
             string lastPath = picPath.Substring(0, picPath.LastIndexOf(".")) + "watered" + picPath.Substring(picPath.LastIndexOf("."));
@@ -819,8 +802,7 @@ namespace King
         /// <summary>
         /// Draws the mark at full size in the bottom-right corner. If the mark is larger than the
         /// photo, the offset goes negative and the part past the top or left edge is clipped. The
-        /// output path follows the same "watered" rule as the text mark. The mark image is never
-        /// disposed, so its file stays locked.
+        /// output path follows the same "watered" rule as the text mark.
         /// </summary>
         static public void addPicWaterMark(string waterMarkPicPath, string picPath)
         {
@@ -831,6 +813,7 @@ namespace King
             Graphics g = Graphics.FromImage(image);
             g.DrawImage(waterMarkImage, new Rectangle(image.Width - waterMarkImage.Width, image.Height - waterMarkImage.Height, waterMarkImage.Width, waterMarkImage.Height), 0, 0, waterMarkImage.Width, waterMarkImage.Height, GraphicsUnit.Pixel);
             g.Dispose();
+            waterMarkImage.Dispose();
             string lastPath = picPath.Substring(0, picPath.LastIndexOf(".")) + "watered" + picPath.Substring(picPath.LastIndexOf("."));
             image.Save(lastPath);
             image.Dispose();

@@ -14,14 +14,7 @@
             King.GlobalOper.setGlobalPara("example", Request["value"]);
         if (Request["clear"] != null)
             King.GlobalOper.clearGlobalParas();
-        try
-        {
-            sessionValue = King.GlobalOper.getGlobalPara("example");
-        }
-        catch (NullReferenceException)
-        {
-            sessionValue = "(未设置)";
-        }
+        sessionValue = King.GlobalOper.getGlobalPara("example");
 
         // ?total=记录数&pageid=当前页
         King.Page page = new King.Page();
