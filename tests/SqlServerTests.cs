@@ -124,7 +124,10 @@ namespace Tests
             Assert.Equal("5", SqlServer.InsertAndGetLatestId(cmd));
             cmd = new SqlCommand("insert into " + t + "(name, n) values (@name, 7)");
             cmd.Parameters.AddWithValue("@name", "g");
-            Assert.Equal("6", SqlServer.InsertAndGetLatestId(cmd, new SqlConnection(SqlStandIn.ConnectionString)));
+            SqlConnection own = new SqlConnection(SqlStandIn.ConnectionString);
+            Assert.Equal("6", SqlServer.InsertAndGetLatestId(cmd, own));
+            // The caller's connection stays usable.
+            Assert.Equal(1, SqlServer.GetNonQueryEffectedRow(new SqlCommand("delete from " + t + " where n = 7"), own));
         }
 
         [Fact]
@@ -161,6 +164,8 @@ namespace Tests
             Assert.Equal(new[] { "r4", "r5", "r6" }, Names(page, "name"));
             Assert.Equal("4", page.Rows[0]["tablekey"]);
             Assert.Equal(new[] { "r1" }, Names(SqlServer.getPagedDataSet("select tablekey, name from " + t + " where n > 0").Tables[0], "name"));
+            // Only the selected key is converted where the query names it again.
+            Assert.Equal("2", SqlServer.getPagedDataSet("select tablekey, name from " + t + " where tablekey > 1", 3, 1, "", "name").Tables[0].Rows[0]["tablekey"]);
             page = SqlServer.getPagedDataSetUpdate(t, 2, 3, "tablekey, name", "tablekey desc", "n < 7", "tablekey").Tables[0];
             Assert.Equal(new[] { "r2", "r1" }, Names(page, "name"));
 
@@ -212,6 +217,8 @@ namespace Tests
             try
             {
                 Exception e = Assert.ThrowsAny<Exception>(() => SqlServer.getSqlConnection());
+                Assert.Equal("无法连接数据库服务器。", e.Message);
+                e = Assert.ThrowsAny<Exception>(() => SqlServer.GetNonQueryEffectedRow(new SqlCommand("select 1"), new SqlConnection(SqlStandIn.ConnectionString)));
                 Assert.Equal("无法连接数据库服务器。", e.Message);
             }
             finally

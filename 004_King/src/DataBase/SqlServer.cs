@@ -172,8 +172,8 @@ namespace King.DataBase
                 QueryString = QueryString.ToLower().Replace("tablekey", "Convert(nvarchar(20),tablekey) as tablekey");
             else
             {
-                Regex r = new Regex("Convert(nvarchar(20),tablekey) as tablekey");
-                QueryString = r.Replace(QueryStr, "tablekey", 1);
+                Regex r = new Regex("tablekey");
+                QueryString = r.Replace(QueryStr, "Convert(nvarchar(20),tablekey) as tablekey", 1);
             }
             SqlConnection conn = getSqlConnection();
             try
@@ -474,7 +474,10 @@ namespace King.DataBase
                 {
                     conn.Open();
                 }
-                catch { }
+                catch (Exception e)
+                {
+                    throw new Exception("无法连接数据库服务器。", e);
+                }
             }
             try
             {
@@ -581,7 +584,10 @@ namespace King.DataBase
                 {
                     conn.Open();
                 }
-                catch { }
+                catch (Exception e)
+                {
+                    throw new Exception("无法连接数据库服务器。", e);
+                }
             }
             cmd.CommandText += ";select @@IDENTITY as latestid;";
             cmd.CommandTimeout = 0;
@@ -601,7 +607,6 @@ namespace King.DataBase
             finally
             {
                 conn.Close();
-                conn.Dispose();
             }
         }
         public static string InsertAndGetLatestId(string sqlstr,string connStr)
