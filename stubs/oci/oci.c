@@ -2,8 +2,9 @@
  * Oracle client stand-in: libclntsh.so, the library that Mono's System.Data.OracleClient loads
  * for "oci". No Oracle client or server can be had here, so the OCI calls that OracleClient
  * makes to connect, prepare and execute a statement, describe its columns, define and fetch the
- * rows, read the changed-row count and report errors are answered by SQLite, which commits each
- * statement as it runs; the connection string's Data Source names the SQLite database file.
+ * rows, read the changed-row count, start, commit and roll back a transaction and report errors
+ * are answered by SQLite, which commits each statement outside a transaction as it runs; the
+ * connection string's Data Source names the SQLite database file.
  * Statements go to SQLite as they are. It is not an Oracle client; setting OCI_STANDIN_TRACE prints each call on stderr.
  */
 #define _GNU_SOURCE
@@ -380,6 +381,33 @@ int OCIStmtExecute(handle *svc, handle *stmt, handle *err, unsigned iters, unsig
         if (r->kinds[c] == SQLITE_NULL)
             r->kinds[c] = SQLITE_TEXT;
     return OCI_SUCCESS;
+}
+
+/* A transaction holds SQLite's write lock from its start, so transactions of several connections
+   run one after another, as serializable ones do. */
+static int transaction(handle *svc, handle *err, const char *sql)
+{
+    trace("%s", sql);
+    if (svc == NULL || svc->db == NULL)
+        return OCI_INVALID_HANDLE;
+    if (sqlite3_exec(svc->db, sql, NULL, NULL, NULL) != SQLITE_OK)
+        return fail(err, 20000, sqlite3_errmsg(svc->db));
+    return OCI_SUCCESS;
+}
+
+int OCITransStart(handle *svc, handle *err, unsigned timeout, unsigned flags)
+{
+    return transaction(svc, err, "BEGIN IMMEDIATE");
+}
+
+int OCITransCommit(handle *svc, handle *err, unsigned flags)
+{
+    return transaction(svc, err, "COMMIT");
+}
+
+int OCITransRollback(handle *svc, handle *err, unsigned flags)
+{
+    return transaction(svc, err, "ROLLBACK");
 }
 
 int OCIParamGet(handle *h, unsigned htype, handle *err, handle **parmdpp, unsigned pos)

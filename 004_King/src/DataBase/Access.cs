@@ -12,6 +12,7 @@ namespace King.DataBase
     /// </summary>
     public class Access
     {
+        private static readonly object logLock = new object();//同时写日志的请求依次写入
         /// <summary>
         /// The log file is named by the date (yyyy-MM-dd, as SqlServer names its log), so one file
         /// collects each day's errors. It needs an active HttpContext.
@@ -21,18 +22,21 @@ namespace King.DataBase
             string strFileName = HttpContext.Current.Server.MapPath("~/error") + "\\" + DateTime.Now.ToString("yyyy-MM-dd") + ".txt";
             // AppendText also creates a missing file, so this step only guarantees that the file
             // exists first.
-            if (!File.Exists(strFileName))
+            lock (logLock)
             {
-                FileStream fs = File.Create(strFileName);
-                fs.Close();
+                if (!File.Exists(strFileName))
+                {
+                    FileStream fs = File.Create(strFileName);
+                    fs.Close();
+                }
+                StreamWriter sw = File.AppendText(strFileName);
+                sw.WriteLine("错误发生于：" + DateTime.Now.ToString());
+                sw.WriteLine("sql语句为：" + sql);
+                sw.WriteLine("错误明细为：");
+                sw.WriteLine(msg);
+                sw.WriteLine("————————————————————————————————————");
+                sw.Close();
             }
-            StreamWriter sw = File.AppendText(strFileName);
-            sw.WriteLine("错误发生于：" + DateTime.Now.ToString());
-            sw.WriteLine("sql语句为：" + sql);
-            sw.WriteLine("错误明细为：");
-            sw.WriteLine(msg);
-            sw.WriteLine("————————————————————————————————————");
-            sw.Close();
         }
         public static DataSet GetDataSet(string sqlstr)
         {

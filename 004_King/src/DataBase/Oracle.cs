@@ -8,6 +8,7 @@ namespace King.DataBase
 {
     public class Oracle
     {
+        private static readonly object logLock = new object();//同时写日志的请求依次写入
         /// <summary>
         /// Unlike Access, MapPath("error") is relative to the current request's folder, so pages in
         /// different folders write to different error directories.
@@ -15,18 +16,21 @@ namespace King.DataBase
         private static void writeExceptionInfo(string msg, string sql)
         {
             string strFileName = HttpContext.Current.Server.MapPath("error") + "\\" + DateTime.Now.ToString("yyyy-MM-dd") + ".txt";
-            if (!System.IO.File.Exists(strFileName))
+            lock (logLock)
             {
-                System.IO.FileStream fs = System.IO.File.Create(strFileName);
-                fs.Close();
+                if (!System.IO.File.Exists(strFileName))
+                {
+                    System.IO.FileStream fs = System.IO.File.Create(strFileName);
+                    fs.Close();
+                }
+                System.IO.StreamWriter sw = System.IO.File.AppendText(strFileName);
+                sw.WriteLine("错误发生于：" + DateTime.Now.ToString());
+                sw.WriteLine("sql语句为：" + sql);
+                sw.WriteLine("错误明细为：");
+                sw.WriteLine(msg);
+                sw.WriteLine("————————————————————————————————————");
+                sw.Close();
             }
-            System.IO.StreamWriter sw = System.IO.File.AppendText(strFileName);
-            sw.WriteLine("错误发生于：" + DateTime.Now.ToString());
-            sw.WriteLine("sql语句为：" + sql);
-            sw.WriteLine("错误明细为：");
-            sw.WriteLine(msg);
-            sw.WriteLine("————————————————————————————————————");
-            sw.Close();
         }
         public static DataSet GetDataSet(string sqlstr)
         {
@@ -104,16 +108,19 @@ namespace King.DataBase
             try
             {
                 conn.Open();
-                OracleCommand cmd = new OracleCommand(sqlstr, conn);
+                // The insert and the max read share one serializable transaction, so another
+                // request's insert cannot come between them.
+                OracleTransaction tran = conn.BeginTransaction(IsolationLevel.Serializable);
+                OracleCommand cmd = new OracleCommand(sqlstr, conn, tran);
                 cmd.ExecuteNonQuery();
                 // sqlstr is reassigned before the second query, so a failure in the max query logs
                 // this select rather than the insert.
                 sqlstr = "select max(TableKey) from " + bm;
                 OracleDataAdapter da = new OracleDataAdapter(sqlstr, conn);
+                da.SelectCommand.Transaction = tran;
                 da.Fill(ds);
-                // Max(TableKey) is read on a separate statement, so a concurrent insert can make
-                // it return another row's key. An empty table gives a DBNull that converts to an
-                // empty string.
+                tran.Commit();
+                // An empty table gives a DBNull that converts to an empty string.
                 return ds.Tables[0].Rows[0][0].ToString();
             }
             catch (Exception ex)

@@ -17,6 +17,7 @@ namespace King.DataBase
         public static string FirstSqlConn = "sqlconnstring"; //web.config中配置的连接字符串名
         public static string SecondSqlConn = "sqlconnstring";//web.config中配置的连接字符串名，下面备用
 
+        static readonly object logLock = new object();//同时写日志的请求依次写入
         #region 异常信息记录
         /// <summary>
         /// 异常信息记录
@@ -32,18 +33,21 @@ namespace King.DataBase
                 Directory.CreateDirectory(filesPath);//指定目录不存在则创建
             }
             string FileName = filesPath + "\\" + DateTime.Now.ToString("yyyy-MM-dd") + ".txt";
-            if (!File.Exists(FileName))
+            lock (logLock)
             {
-                FileStream F = File.Create(FileName);
-                F.Close();//不存在则创建文件
+                if (!File.Exists(FileName))
+                {
+                    FileStream F = File.Create(FileName);
+                    F.Close();//不存在则创建文件
+                }
+                StreamWriter SW = File.AppendText(FileName);
+                SW.WriteLine("错误发生于：" + DateTime.Now.ToString());
+                SW.WriteLine("sql语句为：" + sql );
+                SW.WriteLine("错误明细为：");
+                SW.WriteLine(msg);
+                SW.WriteLine("————————————————————————————————————");
+                SW.Close();
             }
-            StreamWriter SW = File.AppendText(FileName);
-            SW.WriteLine("错误发生于：" + DateTime.Now.ToString());
-            SW.WriteLine("sql语句为：" + sql );
-            SW.WriteLine("错误明细为：");
-            SW.WriteLine(msg);
-            SW.WriteLine("————————————————————————————————————");
-            SW.Close();
         }
         #endregion
 
