@@ -389,7 +389,7 @@ namespace King
                             metaData.ShutterSpeed.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
 
                             // The value is the APEX Tv, a signed rational: the exposure is 1/2^Tv s.
-                            double shuttervalue1 = Math.Pow(2, BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 0) / (double)BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 4));
+                            double shuttervalue1 = Math.Pow(2, GetRationalValue(BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 0), BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 4)));
                             strValue1 = Math.Round(shuttervalue1, 2).ToString();
 
                             metaData.ShutterSpeed.DisplayValue = "1/" + strValue1 + "s";
@@ -452,7 +452,7 @@ namespace King
                             metaData.Aperture.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
                             // The value is a rational, numerator over denominator, shown with two
                             // decimals: 297/100 shows as "2.97".
-                            str1 = (BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 0) / (double)BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
+                            str1 = GetRationalValue(BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 0), BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
 
                             metaData.Aperture.DisplayValue = str1;
                             break;
@@ -461,7 +461,7 @@ namespace King
                             str1 = "";
                             metaData.Brightness.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
                             // Same rational rule as Aperture, signed.
-                            str1 = (BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 0) / (double)BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
+                            str1 = GetRationalValue(BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 0), BitConverter.ToInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
 
                             metaData.Brightness.DisplayValue = str1;
                             break;
@@ -475,7 +475,7 @@ namespace King
                             str1 = "";
                             metaData.MaxAperture.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
                             // Same rational rule as Aperture.
-                            str1 = (BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 0) / (double)BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
+                            str1 = GetRationalValue(BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 0), BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
 
                             metaData.MaxAperture.DisplayValue = str1;
                             break;
@@ -494,7 +494,7 @@ namespace King
                             str1 = "";
                             metaData.FocalLength.RawValueAsString = BitConverter.ToString(Photograph.GetPropertyItem(f).Value);
                             // Same rational rule as Aperture.
-                            str1 = (BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 0) / (double)BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
+                            str1 = GetRationalValue(BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 0), BitConverter.ToUInt32(Photograph.GetPropertyItem(f).Value, 4)).ToString("0.00");
                             metaData.FocalLength.DisplayValue = str1;
                             break;
 
